@@ -22,7 +22,7 @@ public class Levels : MScene
     protected override void InitGui()
     {
         base.InitGui();
-		MApplication.instance.LoadScene("Game");
+		showBtns();
         distribToLayer();
     }
 
@@ -49,7 +49,7 @@ public class Levels : MScene
                 MLevelButton levelButton = levelButtonGameObject.GetComponent(typeof(MLevelButton)) as MLevelButton;
 
                 int stars = MApplication.instance.profile.getStars(c * cols + i);
-                int levels = MApplication.instance.profile.levels;
+                int levels = MApplication.instance.profile.maxLevels;
 				Debug.Log(levels);
                 if (c * cols + i < levels)
                 {
