@@ -83,6 +83,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component => GetComponent(typeof(T)) as T;
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() where T : Component => GetComponentInChildren(typeof(T)) as T;
         public Component GetComponentInChildren(Type type) =>
             GetComponent(type) ?? transform.children.Select(c => c.gameObject.GetComponentInChildren(type)).FirstOrDefault(c => c != null);
