@@ -63,7 +63,7 @@ public static class Scenes
         Make("Levels", 0, 0, null, typeof(Levels)).GetComponent<Levels>().tile = tile;
     }
 
-    static void GameScene()
+    public static void GameScene()
     {
         GameObject camera = Common();
         GameObject ground = Make("Ground", 0, 0, null);
@@ -115,6 +115,7 @@ public static class Scenes
         controller.grounder = Make(name + "Grounder", 0, 0.5f, player).transform;
         controller.wallDetector = Make(name + "Wall", 0.5f, 1, player, typeof(WallDetector)).GetComponent<WallDetector>();
         controller.wallDetector.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        controller.isGrounded = true;
         controller.radiuss = 0.1f;
         controller.ground = 1 << GroundLayer;
         controller.jumpVector = new Vector2(0, 2);
