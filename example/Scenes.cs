@@ -90,9 +90,9 @@ public static class Scenes
         Make("UIController", 0, 0, null, typeof(UiControllerScript));
         foreach (string door in new[] { "firedoor", "waterdoor" })
         {
-            GameObject effect = Make(door + "Effect", 0, 0, Trigger(door, door == "firedoor" ? 10 : 12, typeof(DoorScript)));
-            effect.SetActive(false);
-            effect.transform.parent.GetComponent<DoorScript>().ps = effect;
+            DoorScript script = Trigger(door, door == "firedoor" ? 10 : 12).AddComponent<DoorScript>();
+            script.ps = Make(door + "Effect", 0, 0, script.gameObject);
+            script.ps.SetActive(false);
         }
         Type[] hazard = { typeof(MSound), typeof(AudioSource), typeof(SpriteRenderer) };
         Trigger("water", 20, hazard).AddComponent<waterScript>();
