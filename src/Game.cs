@@ -429,7 +429,7 @@ public class Game : MScene
                 // The selection effect is attached to the newly active character and removed after
                 // 0.5 s.
                 Destroy(water_select_effect, 0.5f);
-                currnetPlayer = player1;
+                currnetPlayer = player2;
             }
             else if (activePlayer == 2)
             {
@@ -445,7 +445,7 @@ public class Game : MScene
                 fire_select_effect.transform.parent = player1.transform;
                 fire_select_effect.transform.localPosition = new Vector2(0, 0);
                 Destroy(fire_select_effect, 0.5f);
-                currnetPlayer = player2;
+                currnetPlayer = player1;
             }
         }
     }
@@ -459,8 +459,9 @@ public class Game : MScene
         {
             OnBackClick();
         }
-        // Touch input is ignored while the tracked character is dead or the application is paused.
-        if (!currnetPlayer.dead && !MApplication.instance.pause)
+        // Touch input is ignored while the tracked character is dead. Presses are ignored while the
+        // application is paused, but a lift still clears the button held since before the pause.
+        if (!currnetPlayer.dead)
         {
             foreach (Touch myTouch in Input.touches)
             {
@@ -470,7 +471,7 @@ public class Game : MScene
                 Ray rayForCrossPlayer = Camera.main.ScreenPointToRay(myTouch.position);
                 RaycastHit2D mapTouchHit = Physics2D.Raycast(rayForCrossPlayer.origin, rayForCrossPlayer.direction);
 					
-                if (myTouch.phase == TouchPhase.Began && hit.collider != null && hit.collider.gameObject.tag == "Button")
+                if (myTouch.phase == TouchPhase.Began && !MApplication.instance.pause && hit.collider != null && hit.collider.gameObject.tag == "Button")
                 {
                     Debug.Log("press start!!");
                     switch (hit.collider.gameObject.name)

@@ -134,9 +134,9 @@ public class playercontroller : MonoBehaviour {
         // animation.
         Invoke("cancel_jump", 0.1f);
 
-        // Force mode, not impulse: velocity changes by jumpVector times the fixed timestep over
-        // mass, e.g. (0, 2) at 0.02 s and mass 1 adds 0.04 upward.
-        GetComponent<Rigidbody2D>().AddForce(jumpVector, ForceMode2D.Force);
+        // Impulse mode: velocity changes at once by jumpVector over mass, e.g. (0, 2) at mass 1
+        // adds 2 upward.
+        GetComponent<Rigidbody2D>().AddForce(jumpVector, ForceMode2D.Impulse);
 		go_jump = false;
 	}
 	

@@ -279,11 +279,11 @@ namespace UnityEngine
         public Vector2 velocity;
         public float mass = 1;
 
-        /// <summary> Force mode: the force acts for one fixed step of 0.02 s. </summary>
-        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force * (0.02f / mass);
+        /// <summary> Impulse mode: the velocity changes at once by the force over the mass. </summary>
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force * (1 / mass);
     }
 
-    public enum ForceMode2D { Force }
+    public enum ForceMode2D { Impulse }
 
     public static class Physics2D
     {

@@ -130,7 +130,9 @@ public class GameTests
         Press(KeyCode.LeftArrow);
         Assert.Equal(-1, player.GetComponent<Rigidbody2D>().velocity.x);
         Assert.True(player.transform.localScale.x < 0);
+        float fall = player.GetComponent<Rigidbody2D>().velocity.y;
         Press(KeyCode.Space);
+        Assert.True(player.GetComponent<Rigidbody2D>().velocity.y - fall > 1);
         Press();
         player.GetComponent<MSprite>().y = 5;
         Press(KeyCode.Space);
