@@ -40,7 +40,7 @@ public class Game : MScene
 	
 	public playercontroller player1;
     public playercontroller player2;
-    playercontroller currnetPlayer;
+    playercontroller currentPlayer;
     Dictionary<int, string> mapForTouch;
     public GameObject leftBtn;
     public GameObject rightBtn;
@@ -94,7 +94,7 @@ public class Game : MScene
         Invoke("DisablePlayer2", 0.5f);
 
         Camera.main.GetComponent<SmoothFollow>().target = player1.transform;
-        currnetPlayer = player1;
+        currentPlayer = player1;
         getButton("PauseBtn").onDown = (a) => { getSound("DownSnd").play(); };
         getButton("PauseBtn").onClick = (a) => 
         { 
@@ -429,7 +429,7 @@ public class Game : MScene
                 // The selection effect is attached to the newly active character and removed after
                 // 0.5 s.
                 Destroy(water_select_effect, 0.5f);
-                currnetPlayer = player2;
+                currentPlayer = player2;
             }
             else if (activePlayer == 2)
             {
@@ -445,7 +445,7 @@ public class Game : MScene
                 fire_select_effect.transform.parent = player1.transform;
                 fire_select_effect.transform.localPosition = new Vector2(0, 0);
                 Destroy(fire_select_effect, 0.5f);
-                currnetPlayer = player1;
+                currentPlayer = player1;
             }
         }
     }
@@ -461,7 +461,7 @@ public class Game : MScene
         }
         // Touch input is ignored while the tracked character is dead. Presses are ignored while the
         // application is paused, but a lift still clears the button held since before the pause.
-        if (!currnetPlayer.dead)
+        if (!currentPlayer.dead)
         {
             foreach (Touch myTouch in Input.touches)
             {
