@@ -280,8 +280,7 @@ public class Game : MScene
         {
             player2.enabled = false;
         }
-        GameObject pauseClone = (GameObject)Instantiate(pause);
-        MPause thispause = pauseClone.GetComponent<MPause>();
+        Instantiate(pause);
     }
 	
 	/// <summary>
@@ -316,8 +315,7 @@ public class Game : MScene
 			Debug.Log ("LOSE1");
 			sl.text = Localization.getText("lose");
 		}
-		GameObject pauseClone = (GameObject)Instantiate(finish);
-        MFinish thispause = pauseClone.GetComponent<MFinish>();
+		Instantiate(finish);
 	}
     /// <summary>
     /// The endgame flag makes this run once per scene, so a repeated win or loss call is ignored.
@@ -327,10 +325,9 @@ public class Game : MScene
 		if(!endgame)
 		{
 			endgame = true;
-			float passlevel = 0;
 			// This is the percentage of gems picked up. For example, gems 10 and pickgems 7 give
 			// 100 - 3/10*100 = 70.
-			passlevel = 100 - (gems - pickgems)/gems*100;
+			float passlevel = 100 - (gems - pickgems)/gems*100;
 			Camera.main.GetComponent<SmoothFollow>().enabled = false;
 			if(player1 != null)
 			{
@@ -468,8 +465,6 @@ public class Game : MScene
                 
                 Ray ray = Camera.main.ScreenPointToRay(myTouch.position);
                 RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
-                Ray rayForCrossPlayer = Camera.main.ScreenPointToRay(myTouch.position);
-                RaycastHit2D mapTouchHit = Physics2D.Raycast(rayForCrossPlayer.origin, rayForCrossPlayer.direction);
 					
                 if (myTouch.phase == TouchPhase.Began && !MApplication.instance.pause && hit.collider != null && hit.collider.gameObject.tag == "Button")
                 {
