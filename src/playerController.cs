@@ -94,7 +94,7 @@ public class playercontroller : MonoBehaviour {
 		}
 		
 	    // Air control is reduced to 70%; speedForce 1 gives 0.7 while airborne.
-	    speed = ( true == isGrounded ) ? speedForce : speedForce * 0.7f;
+	    speed = ( isGrounded ) ? speedForce : speedForce * 0.7f;
 		GetComponent<Rigidbody2D>().velocity = new Vector2(speed, GetComponent<Rigidbody2D>().velocity.y);
 
         anim.SetBool("player_run", true);
